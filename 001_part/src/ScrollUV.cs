@@ -1,0 +1,25 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public partial class ScrollUV : MonoBehaviour
+{
+    public ScrollUV()
+    {
+        this.scrollSpeed_X = 0.5F;
+        this.scrollSpeed_Y = 0.5F;
+    }
+    
+    public virtual void Update()
+    {
+        // Offset comes from total elapsed time, not accumulated per frame: speed 0.5 gives 2.0
+        // after four seconds.
+        float x = (Time.time * this.scrollSpeed_X);
+        float y = (Time.time * this.scrollSpeed_Y);
+        (GetComponent<Renderer>().material as Material).mainTextureOffset = new Vector2(x, y);
+    }
+    
+    public virtual void Main()
+    {
+    }
+}
