@@ -4,6 +4,9 @@ using UnityEngine;
 [Serializable]
 public partial class ScrollUV : MonoBehaviour
 {
+    public float scrollSpeed_X;
+    public float scrollSpeed_Y;
+    
     public ScrollUV()
     {
         this.scrollSpeed_X = 0.5F;

@@ -4,6 +4,11 @@ using UnityEngine;
 [Serializable]
 public partial class ScrollUV1 : MonoBehaviour
 {
+    public float scrollSpeed_X;
+    public float scrollSpeed_Y;
+    public float scrollSpeed_Z;
+    public int z;
+    
     public ScrollUV1()
     {
         this.scrollSpeed_X = 0.5F;

@@ -20,7 +20,7 @@ public class TrafficCar : MonoBehaviour {
 	
 	void LateUpdate ()
 	{
-		
+		moveCar();
 	}
 
 	void moveCar ()
