@@ -1,6 +1,6 @@
 // Stand-in for the Prime31 Google Play billing plugin. There is no store here, so it answers unpaid:
 // queryInventory lists each asked product with no price and no purchases, and purchaseProduct fails.
-// Only a test's own call to markPurchased makes a product bought.
+// Only a test's own call to setPurchased makes a product bought.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,7 +24,10 @@ namespace Prime31 {
 		static HashSet<string> bought = new HashSet<string>();
 
 		// For tests only: no start, setting or example calls this.
-		public static void markPurchased(string productId) => bought.Add(productId);
+		public static void setPurchased(string productId, bool purchased) {
+			if (purchased) bought.Add(productId);
+			else bought.Remove(productId);
+		}
 
 		public static void init(string publicKey) {
 		}
