@@ -29,7 +29,7 @@ public class ScriptTests {
 	static T Add<T>(string name, Vector3 position = default) where T : Component, new() {
 		GameObject go = new GameObject(name);
 		go.transform.localPosition = position;
-		if (go.GetComponent<Renderer>() == null) go.AddComponent<Renderer>().material = new Material(name);
+		go.AddComponent<Renderer>().material = new Material(name);
 		return go.AddComponent<T>();
 	}
 
