@@ -13,6 +13,11 @@ public class Car : MonoBehaviour {
 	public float turnRate = 20f;
 	public float speed;
 	public controls objControls;
+	private SteeringControl objStrControl;
+
+	void Start() {
+		objStrControl = objControls.trSteering.GetComponent<SteeringControl>();
+	}
 
 	void Update() {
 		if(gameplay.isGameStopped) {
@@ -34,8 +39,7 @@ public class Car : MonoBehaviour {
 		// Positive turns right.
 		float turn = (objControls.isTurnRight ? 1f : 0f) - (objControls.isTurnLeft ? 1f : 0f);
 		if(PlayerPrefs.GetInt("GameControl") == 2) {
-			SteeringControl wheel = objControls.trSteering.GetComponent<SteeringControl>();
-			turn = -wheel.wheelAngle / wheel.maximumAngle;
+			turn = -objStrControl.wheelAngle / objStrControl.maximumAngle;
 		}
 		else if(PlayerPrefs.GetInt("GameControl") == 1) {
 			turn = Input.acceleration.x;
