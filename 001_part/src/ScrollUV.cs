@@ -1,8 +1,6 @@
-using System;
 using UnityEngine;
 
-[Serializable]
-public partial class ScrollUV : MonoBehaviour
+public class ScrollUV : MonoBehaviour
 {
     public float scrollSpeed_X;
     public float scrollSpeed_Y;
@@ -19,10 +17,6 @@ public partial class ScrollUV : MonoBehaviour
         // after four seconds.
         float x = (Time.time * this.scrollSpeed_X);
         float y = (Time.time * this.scrollSpeed_Y);
-        (GetComponent<Renderer>().material as Material).mainTextureOffset = new Vector2(x, y);
-    }
-    
-    public virtual void Main()
-    {
+        GetComponent<Renderer>().material.mainTextureOffset = new Vector2(x, y);
     }
 }

@@ -1,8 +1,6 @@
-using System;
 using UnityEngine;
 
-[Serializable]
-public partial class ScrollUV1 : MonoBehaviour
+public class ScrollUV1 : MonoBehaviour
 {
     public float scrollSpeed_X;
     public float scrollSpeed_Y;
@@ -24,14 +22,10 @@ public partial class ScrollUV1 : MonoBehaviour
         float offsetZ = (Time.time * this.scrollSpeed_Z);
         // Only exactly 1 selects the form with depth; any other value uses two components.
         if (this.z == 1) {
-            (GetComponent<Renderer>().material as Material).mainTextureOffset = new Vector3(x, y, offsetZ);
+            GetComponent<Renderer>().material.mainTextureOffset = new Vector3(x, y, offsetZ);
         }
         else {
-            (GetComponent<Renderer>().material as Material).mainTextureOffset = new Vector2(x, y);
+            GetComponent<Renderer>().material.mainTextureOffset = new Vector2(x, y);
         }
-    }
-    
-    public virtual void Main()
-    {
     }
 }
