@@ -82,7 +82,6 @@ public class controls : MonoBehaviour {
 	{
 		string name = source.TouchCollider.name;
 		GameObject scaleObject = source.TouchCollider.gameObject;
-		Transform objTransform = source.TouchCollider.transform;
 		objGamePlay.auButton.Play(); 
 		if(name == "btnContinue"){
 			scaleAnim(scaleObject,new Vector3(2f,0.6f,1f),0.0f);
@@ -126,7 +125,6 @@ public class controls : MonoBehaviour {
 	{
 		string name = source.TouchCollider.name;
 		GameObject scaleObject = source.TouchCollider.gameObject;
-		Transform objTransform = source.TouchCollider.transform;
 		if(name == "btnContinue"){
 			scaleAnim(scaleObject,new Vector3(2.28f,0.66f,1f),0f);
 			// Reverses the pause steps in btnPause: colliders back on, time running, sound and
@@ -485,7 +483,7 @@ public class controls : MonoBehaviour {
 
 	private void checkSound(){
 		// A missing GameSound key reads as 0, so sound starts off until it is switched on.
-		blnSound = PlayerPrefs.GetInt("GameSound") == 1 ? true : false;
+		blnSound = PlayerPrefs.GetInt("GameSound") == 1;
 		if(blnSound){
 			popupSettings.transform.FindChild("btnSound").GetComponent<Renderer>().material = arrMats[0];
 		}else{
