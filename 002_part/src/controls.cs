@@ -187,7 +187,7 @@ public class controls : MonoBehaviour {
 			// value never passes the segment count.
 			if((cntSensitivity*2)<(trSensitivity.Length-1)){
 				
-				setOrangeColor(trSensitivity[(int)(cntSensitivity*2)+1].gameObject);
+				setGreenColor(trSensitivity[(int)(cntSensitivity*2)+1].gameObject);
 				cntSensitivity+=0.5f;
 				PlayerPrefs.SetFloat("SteeringSensitivity",cntSensitivity);	
 				
@@ -314,7 +314,7 @@ public class controls : MonoBehaviour {
 			// e.g. 2.5 lights segments 1 through 5.
 			trSensitivity = trSensitivityBar.GetComponentsInChildren<Transform>(true);
 			for(int i = 1;i<=cntSensitivity*2;i++){
-				setOrangeColor(trSensitivity[i].gameObject);
+				setGreenColor(trSensitivity[i].gameObject);
 			}
 			steeringSensitivityValue = cntSensitivity;
 			// A timeScale of 0 freezes physics and scaled time until Continue sets it back to 1.
@@ -340,7 +340,7 @@ public class controls : MonoBehaviour {
 		iTween.ScaleTo(scaleObject,scaleSize,scaleTime);
 	}
 
-	private void setOrangeColor(GameObject go){
+	private void setGreenColor(GameObject go){
 		go.GetComponent<Renderer>().material.SetColor("_Color",new Color(0,1,0.17f));
 	}
 	private void setWhiteColor(GameObject go){
